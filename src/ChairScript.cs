@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Furniture component with no behaviour yet.
+/// </summary>
+public class ChairScript : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
