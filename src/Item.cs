@@ -48,7 +48,7 @@ public class Item : MonoBehaviour
         {
             Vector3 pos = transform.position;
             // Past maxZ + 10 the collider is removed so the item can no longer be hooked; past
-            // maxZ + 50 the component itself is destroyed.
+            // maxZ + 50 the item's object is destroyed.
             if (pos.z > BuildSystem.Singleton.maxZ + 10 && col != null)
             {
                 col.enabled = false;
@@ -58,8 +58,7 @@ public class Item : MonoBehaviour
             }
             if (transform.position.z > BuildSystem.Singleton.maxZ + 50)
             {
-                // This destroys only the Item component, not its GameObject.
-                GameObject.Destroy(this);
+                GameObject.Destroy(gameObject);
                 return;
             }
 

@@ -58,11 +58,11 @@ public class ItemSystem : ISystem
   }
 
   /// <summary>
-  /// Dictionary.Add throws on a duplicate key, so calling Init twice fails here before Singleton is
-  /// set.
+  /// The table is cleared first, so a second Init (a new game) fills it anew.
   /// </summary>
   public override void Init()
   {
+    ItemInfos.Clear();
     ItemInfos.Add(ItemType.Cooker, new ItemInfo("锅", "烹饪你的鱼和土豆的最好方式。"));
     ItemInfos.Add(ItemType.WaterPurifier, new ItemInfo("净水器", "净化海水使其可以饮用。"));
     ItemInfos.Add(ItemType.Hammer, new ItemInfo("锤子", "用这个来扩展你的救生艇，建造墙壁，台阶 "));

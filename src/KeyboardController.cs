@@ -5,6 +5,13 @@ public class KeyboardController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        for (int num = 1; num <= 9; num++)
+        {
+            if (Input.GetKeyDown(KeyCode.Alpha0 + num))
+            {
+                ProcessQuickInvAccessKey(num);
+            }
+        }
     }
 
     /// <summary>

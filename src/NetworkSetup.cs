@@ -101,12 +101,11 @@ using UnityEngine;
             int tag = br.ReadInt32();
             if (tag == TAG_NEW_ROOM_CREATED)
             {
-                // State is set before the ports are read; if the read throws, state is already
-                // Ready.
-                this.state = RoomRequestState.Ready;
                 int packetSize = br.ReadInt32();
                 roomPortTCP = br.ReadInt32();
                 roomPortUDP = br.ReadInt32();
+                // Ready only once both ports are read.
+                this.state = RoomRequestState.Ready;
                 Debug.Log("创建房间");
             }
             else if (tag == TAG_NEW_ROOM_FAIL)

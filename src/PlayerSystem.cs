@@ -790,8 +790,8 @@ public class PlayerSystem : ISystem
 						return;
 					}
 				}
-				sai.onPlayerHitShark(activeItem);
 			}
+			sai.onPlayerHitShark(activeItem);
 		} else {
 			// Only the axe damages structures. A palm box parent gets onAxeHit and returns before
 			// any Buildable is checked.

@@ -1,0 +1,9 @@
+public enum BuildableType
+{
+    Floor,
+    Floor_Catcher,
+    Wall,
+    WallBalustrade,
+    WallWithWindow,
+    Stairs
+}

@@ -1,0 +1,6 @@
+public enum CookerState
+{
+    Empty,
+    Cooking,
+    Ready
+}

@@ -1,0 +1,10 @@
+public enum FishingRoadFloaterState
+{
+    Thrown,
+    Waiting,
+    CaughtByFish,
+    CaughtByFishAndStopped,
+    HitObstacle,
+    TakenOut_Fish,
+    TakenOut_NoFish
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// The player-facing name and description of an item type.
+/// </summary>
+public class ItemInfo
+{
+    public string Name;
+    public string Description;
+
+    public ItemInfo(string name, string description)
+    {
+        Name = name;
+        Description = description;
+    }
+}

@@ -1,0 +1,6 @@
+public enum NetState
+{
+    Connecting,
+    Ready,
+    ConnectionFailed
+}

@@ -1,0 +1,6 @@
+public enum RoomRequestState
+{
+    Waiting,
+    Ready,
+    Error
+}

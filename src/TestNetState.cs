@@ -1,0 +1,6 @@
+enum TestNetState
+{
+    Connecting,
+    Ready,
+    ConnectionFailed
+}

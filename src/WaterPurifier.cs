@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class WaterPurifier : Station
+{
+    public WaterPurifierState state;
+    public float purifySeconds = 10f;
+
+    float timeLeft;
+
+    public void startPurifier()
+    {
+        timeLeft = purifySeconds;
+        state = WaterPurifierState.Purifying;
+    }
+
+    void Update()
+    {
+        if (state == WaterPurifierState.Purifying)
+        {
+            timeLeft -= Time.deltaTime;
+            if (timeLeft <= 0f)
+            {
+                state = WaterPurifierState.Ready;
+            }
+        }
+        showButton(state == WaterPurifierState.Ready && handItem == ItemType.None, "收集");
+    }
+
+    public void OnClicked3DText()
+    {
+        if (state != WaterPurifierState.Ready)
+        {
+            return;
+        }
+        InventorySystem.Singleton.addItem(ItemType.DrinkableWaterMug, 1);
+        state = WaterPurifierState.Empty;
+        destroyButton();
+    }
+}
