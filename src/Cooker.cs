@@ -6,7 +6,6 @@ public class Cooker : Station
     public float cookSeconds = 10f;
 
     ItemType cooking;
-    float timeLeft;
 
     public void startCooking(ItemType t)
     {
@@ -17,13 +16,9 @@ public class Cooker : Station
 
     void Update()
     {
-        if (state == CookerState.Cooking)
+        if (state == CookerState.Cooking && countDown())
         {
-            timeLeft -= Time.deltaTime;
-            if (timeLeft <= 0f)
-            {
-                state = CookerState.Ready;
-            }
+            state = CookerState.Ready;
         }
         showButton(state == CookerState.Ready && handItem == ItemType.None, "收集");
     }

@@ -10,7 +10,6 @@ public class PalmBox : Station
     public int health = 100;
     public GameObject palm;
 
-    float timeLeft;
 
     public void startGrowing()
     {
@@ -20,13 +19,9 @@ public class PalmBox : Station
 
     void Update()
     {
-        if (state == PalmBoxState.Growing)
+        if (state == PalmBoxState.Growing && countDown())
         {
-            timeLeft -= Time.deltaTime;
-            if (timeLeft <= 0f)
-            {
-                state = PalmBoxState.Ready;
-            }
+            state = PalmBoxState.Ready;
         }
         palm.SetActive(state != PalmBoxState.Empty);
     }

@@ -12,6 +12,16 @@ public class Station : MonoBehaviour
     public bool bNoButton;
 
     protected ItemType handItem = ItemType.None;
+    protected float timeLeft;
+
+    /// <summary>
+    /// Counts timeLeft down by this frame; true once it has run out.
+    /// </summary>
+    protected bool countDown()
+    {
+        timeLeft -= Time.deltaTime;
+        return timeLeft <= 0f;
+    }
 
     public void onPlayerItemInHand(ItemType t)
     {

@@ -5,7 +5,6 @@ public class WaterPurifier : Station
     public WaterPurifierState state;
     public float purifySeconds = 10f;
 
-    float timeLeft;
 
     public void startPurifier()
     {
@@ -15,13 +14,9 @@ public class WaterPurifier : Station
 
     void Update()
     {
-        if (state == WaterPurifierState.Purifying)
+        if (state == WaterPurifierState.Purifying && countDown())
         {
-            timeLeft -= Time.deltaTime;
-            if (timeLeft <= 0f)
-            {
-                state = WaterPurifierState.Ready;
-            }
+            state = WaterPurifierState.Ready;
         }
         showButton(state == WaterPurifierState.Ready && handItem == ItemType.None, "收集");
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
     }
 
     public class Collision
@@ -96,7 +95,6 @@ namespace UnityEngine
                     best = d;
                     hit.collider = c;
                     hit.point = ray.origin + ray.direction * d;
-                    hit.distance = d;
                 }
             }
             return hit.collider != null;
