@@ -28,7 +28,14 @@ public static class Program
             }
             if (line.Length > 0)
             {
-                Run(line);
+                try
+                {
+                    Run(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e.InnerException ?? e);
+                }
             }
         }
     }

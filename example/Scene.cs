@@ -71,7 +71,7 @@ public static class Scene
         NetworkManager net = systems.AddComponent<NetworkManager>();
         UIGamePlayMain ui = systems.AddComponent<UIGamePlayMain>();
         UIInventory uiInventory = systems.AddComponent<UIInventory>();
-        UINewItemQueue newItems = systems.AddComponent<UINewItemQueue>();
+        UINewItemQueue newItems = Obj("NewItems", systems.transform).AddComponent<UINewItemQueue>();
         systems.AddComponent<KeyboardController>();
         systems.AddComponent<AudioSource>();
 

@@ -45,6 +45,18 @@ public class DebrisTests : World
     }
 
     [Fact]
+    public void PopupsReuseTheOldestWhenAllAreShowing()
+    {
+        ItemType[] types = { ItemType.Plank, ItemType.Rope, ItemType.Scrap, ItemType.Nails, ItemType.Leaves };
+        foreach (ItemType t in types)
+        {
+            Inv.addItem(t, 2);
+        }
+        Assert.Equal("叶子", UINewItemQueue.Singleton.transform.GetChild(UINewItemQueue.Singleton.Slots.Length - 1).GetComponent<NewQueueItem>().Name.text);
+        Assert.All(UINewItemQueue.Singleton.Slots, s => Assert.True(s.gameObject.active));
+    }
+
+    [Fact]
     public void CatcherNetHoldsDebrisUntilPickedUp()
     {
         Item item = Debris(ItemType.Leaves, 1.5f, -3f);
