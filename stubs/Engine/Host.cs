@@ -60,8 +60,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Live()
         {
-            return objects.Where(g => !g.destroyed && g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled && !m.destroyed).ToList();
+            return Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.enabled && !m.destroyed).ToList();
         }
 
         static void Each(string message)

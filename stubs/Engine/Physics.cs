@@ -80,7 +80,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Live()
         {
-            return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+            return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.destroyed);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask = DefaultRaycastLayers)
