@@ -1,7 +1,9 @@
 // The start: builds the scene, runs frames and reads typed commands, one a line, as the engine
 // would hand on a player's input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -48,8 +50,20 @@ public static class Program
         }
     }
 
-    /// <summary>Carries out one command, then runs a frame.</summary>
+    /// <summary>Carries out one command, then runs a frame, also when the command fails.</summary>
     public static void Run(string line)
+    {
+        try
+        {
+            Command(line);
+        }
+        finally
+        {
+            Host.Frame(FrameSeconds);
+        }
+    }
+
+    static void Command(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = line.Substring(w[0].Length).Trim();
@@ -90,23 +104,31 @@ public static class Program
                 Console.WriteLine(Help);
                 break;
         }
-        Host.Frame(FrameSeconds);
     }
 
     /// <summary>Calls a public method on a component of an active object, as a UI event would;
-    /// arguments are parsed to the parameters' types, and a component argument names its
-    /// object.</summary>
+    /// arguments are parsed to the parameters' types: a component or object argument names its
+    /// object, a position is typed x,y,z, and a writer or reader argument is a file path, closed
+    /// once the call returns.</summary>
     public static object Call(string objectName, string target, string[] args)
     {
         string[] parts = target.Split('.');
         GameObject go = GameObject.Find(objectName);
         Component c = go.GetComponents(typeof(Component)).First(x => x.GetType().Name == parts[0]);
         MethodInfo m = c.GetType().GetMethods().First(x => x.Name == parts[1] && x.GetParameters().Length == args.Length);
-        object[] values = m.GetParameters().Select((p, i) => Parse(p.ParameterType, args[i])).ToArray();
-        return m.Invoke(c, values);
+        List<IDisposable> files = new List<IDisposable>();
+        try
+        {
+            object[] values = m.GetParameters().Select((p, i) => Parse(p.ParameterType, args[i], files)).ToArray();
+            return m.Invoke(c, values);
+        }
+        finally
+        {
+            files.ForEach(f => f.Dispose());
+        }
     }
 
-    static object Parse(Type type, string s)
+    static object Parse(Type type, string s, List<IDisposable> files)
     {
         if (type.IsEnum)
         {
@@ -115,6 +137,21 @@ public static class Program
         if (typeof(Component).IsAssignableFrom(type))
         {
             return GameObject.Find(s).GetComponents(type)[0];
+        }
+        if (type == typeof(GameObject))
+        {
+            return GameObject.Find(s);
+        }
+        if (type == typeof(Vector3))
+        {
+            float[] v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
+        }
+        if (type == typeof(BinaryWriter) || type == typeof(BinaryReader))
+        {
+            IDisposable file = type == typeof(BinaryWriter) ? new BinaryWriter(File.Create(s)) : new BinaryReader(File.OpenRead(s));
+            files.Add(file);
+            return file;
         }
         return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
     }

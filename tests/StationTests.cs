@@ -192,4 +192,27 @@ public class StationTests : World
         Assert.Empty(Player.createdObjects);
         Assert.True(copy == null);
     }
+
+    [Fact]
+    public void StartTypesPositionsObjectsAndFiles()
+    {
+        Place(ItemType.StandingTorch, 1f, 0.3f, 0f);
+        Place(ItemType.StandingTorch, -3f, 0.3f, 0f);
+        Assert.Equal(1f, (float)Program.Call("Systems", "PlayerSystem.findMinDistToNearestStandingTorch", new[] { "0,0.3,0" }), 3);
+        Chest chest = Place(ItemType.Chest, 0f, 0.3f, 1f).GetComponent<Chest>();
+        Assert.Equal(ItemType.Chest, Program.Call("Systems", "ItemSystem.findItemTypeForObject", new[] { "Chest(Clone)" }));
+        Give(ItemType.Plank, 15);
+        chest.tryAddItem(ItemType.Plank, 15);
+        string path = Path.GetTempFileName();
+        Program.Run("call Chest(Clone) Chest.writeTo " + path);
+        Program.Run("call Systems PlayerSystem.deleteCreatedObjects");
+        Program.Run("call Systems ItemSystem.createItemOfType Chest");
+        Program.Run("call Chest(Clone) Chest.readFrom " + path);
+        File.Delete(path);
+        Assert.Equal(new[] { 10, 5 }, Find<Chest>("Chest(Clone)").items.Select(s => s.count));
+
+        float hour = CoreGameplay.Singleton.timeofdaymanager.timeline;
+        Assert.ThrowsAny<System.Exception>(() => Program.Run("call Nobody Chest.writeTo " + path));
+        Assert.True(CoreGameplay.Singleton.timeofdaymanager.timeline > hour);
+    }
 }
