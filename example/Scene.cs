@@ -214,6 +214,10 @@ public static class Scene
 
         GameObject timeOfDay = Obj("TimeOfDay", null);
         core.timeofdaymanager = timeOfDay.AddComponent<TimeOfDayManager>();
+        // The sun's day: it starts at midday and turns a whole day in 36 s, so the clock, the
+        // sun's light and both tints of the sea show one hour.
+        core.timeofdaymanager.timeline = 12f;
+        core.timeofdaymanager.dayInSeconds = 36f;
         timeOfDay.AddComponent<DisplayTime>().timeText = Label("Clock", timeOfDay.transform);
         Daytime daytime = timeOfDay.AddComponent<Daytime>();
         daytime.WaterMat = water;

@@ -10,24 +10,34 @@ public class TimeTests : World
     [Fact]
     public void ClockShowsHoursAndMinutes()
     {
-        Tod.timeline = 7.09f;
+        Tod.timeline = 7.06f;
         Frame();
         Assert.Equal("07:05", Find<UnityEngine.UI.Text>("Clock").text);
     }
 
     [Fact]
-    public void SunCountsHoursDaysAndSwitchesItsLight()
+    public void SunAndClockKeepOneTimeAndSwitchTheLight()
     {
-        Find<Daytime>("TimeOfDay").enabled = false;
         DayNightCycle sun = Find<DayNightCycle>("Sun");
-        Wait(6f);
-        Assert.InRange(sun.GetCurHour(), 15.5f, 16.5f);
-        Assert.True(sun.light.enabled);
-        Assert.Equal(0.2f, Water.r, 3);
-        Wait(8f);
-        Assert.False(sun.light.enabled);
-        Assert.Equal(0.02f, Water.r, 3);
-        Wait(25f);
+        UnityEngine.UI.Text clock = Find<UnityEngine.UI.Text>("Clock");
+        for (int second = 1; second <= 39; second++)
+        {
+            Wait(1f);
+            float clockHour = int.Parse(clock.text.Substring(0, 2)) + int.Parse(clock.text.Substring(3)) / 60f;
+            float apart = Mathf.Abs(clockHour - sun.GetCurHour());
+            Assert.True(System.Math.Min(apart, 24f - apart) <= 0.7f, clock.text + " / " + sun.GetCurHour());
+            if (second == 6)
+            {
+                Assert.InRange(sun.GetCurHour(), 15.5f, 16.5f);
+                Assert.True(sun.light.enabled);
+                Assert.Equal(0.2f, Water.r, 3);
+            }
+            if (second == 14)
+            {
+                Assert.False(sun.light.enabled);
+                Assert.Equal(0.02f, Water.r, 3);
+            }
+        }
         Assert.Equal(1, sun.GetDaysPassed());
     }
 
