@@ -11,6 +11,7 @@ public class Client : MonoBehaviour {
             _clientSocket.Connect(new IPEndPoint(IPAddress.Loopback, 6670));
         }catch(SocketException ex) {
             Debug.Log(ex.Message);
+            return;
         }
         _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new System.AsyncCallback(ReceiveCallback), null);
     }

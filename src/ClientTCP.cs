@@ -26,16 +26,21 @@ using System.IO;
             try
             {
                 // With a non-blocking socket Connect normally throws while the connection is still
-                // in progress, so the exception is ignored and the outcome is found by polling in
-                // updateTCP.
+                // in progress, so that exception is ignored and the outcome is found by polling in
+                // updateTCP; any other failure ends the attempt at once.
                 s.Connect(new IPEndPoint(IPAddress.Parse(ip), port));
 
 
 
             }
-            catch (Exception)
+            catch (SocketException e) when (e.SocketErrorCode == SocketError.WouldBlock || e.SocketErrorCode == SocketError.InProgress)
             {
 
+            }
+            catch (Exception)
+            {
+                st = NetState.ConnectionFailed;
+                onError();
             }
         }
         public void closeTCPClient()
@@ -64,8 +69,8 @@ using System.IO;
 
         }
         /// <summary>
-        /// The packet length is taken from bytes 4 to 7 of the first chunk. onDataReady runs only
-        /// when the accumulated total equals it exactly, so an overshoot never triggers it.
+        /// The packet length is taken from bytes 4 to 7 of the first chunk. onDataReady runs once
+        /// the accumulated total reaches it, also when the chunk holds the start of the next.
         /// </summary>
         public virtual void onDataReceived(byte[] ar, int s)
         {
@@ -83,7 +88,7 @@ using System.IO;
             Debug.Log("碎片的大小-" + s + " cur ofs " + curLen + " packet size " + packetLen);
             curLen = curLen + s;
             ms.Write(ar, 0, s);
-            if (curLen == packetLen)
+            if (curLen >= packetLen)
             {
                 onDataReady();
             }
@@ -128,9 +133,9 @@ using System.IO;
             }else
             if (st == NetState.Connecting)
             {
-                // Waits up to one second, in microseconds, for the socket to become writable,
-                // which signals that the connect has finished.
-                bool passive = s.Poll(1000000, SelectMode.SelectWrite);
+                // Checks without waiting whether the connect has finished: the socket becomes
+                // writable when it worked and, on some systems, only shows an error when it failed.
+                bool passive = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
                 if (passive)
                 {
                     if (s.Connected)

@@ -61,6 +61,10 @@ using UnityEngine;
                 }
                 state = RoomRequestState.Ready;
             }
+            else
+            {
+                state = RoomRequestState.Error;
+            }
         }
 
         public override void onError()

@@ -1391,10 +1391,9 @@ public class PlayerSystem : ISystem
 							UIGamePlayMain.Singleton.API_ShowNotification("你开始了烹饪。");
 							InventorySystem.Singleton.takeFunds(activeItem,1);
 
-							// After cooking, the hand is cleared either way. Only whether the hint
-							// shows depends on having more of this fish.
+							// The hand keeps the fish while more of it is left, else it is cleared.
 							if (InventorySystem.Singleton.hasItem(activeItem, 1)) {
-								setActiveItem(ItemType.None, true);
+								setActiveItem(activeItem, false);
 							}else {
 								setActiveItem(ItemType.None, false);
 							}

@@ -25,6 +25,10 @@ class TestClientTCP {
         }
     }
 
+    public void closeTCPClient() {
+        s.Close();
+    }
+
     public void receivePackets() {
         // Reading only when bytes are already buffered keeps the non-blocking Receive from
         // throwing.
@@ -40,10 +44,10 @@ class TestClientTCP {
         if (st == TestNetState.Ready) {
             receivePackets();
         } else if (st == TestNetState.Connecting) {//TCP 準備一次就可以
-            // SelectWrite turns true once the connect finishes, whether it worked or not, so
-            // Connected decides. Each call can hold the frame up to 1 s.
-            bool failed = s.Poll(1000000, SelectMode.SelectWrite);
-            if (failed) {//可寫入(最多等待 1000000 uS = 1s)
+            // SelectWrite turns true once the connect worked, and on some systems only
+            // SelectError once it failed, so Connected decides. Neither call waits.
+            bool failed = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
+            if (failed) {//可寫入或出錯(不等待)
                 if (s.Connected) {//但是計到可以連線
                     Debug.Log("TCP-已连接");
                     st = TestNetState.Ready;

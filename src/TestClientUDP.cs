@@ -20,6 +20,10 @@ class TestClientUDP {
         client = new UdpClient();
     }
 
+    public void closeUDPClient() {
+        client.Close();
+    }
+
     public void receivePackets() {
         // Checking Available first keeps the blocking Receive from stalling the frame.
         if (client.Available > 0) {

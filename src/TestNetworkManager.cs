@@ -21,4 +21,9 @@ public class TestNetworkManager : MonoBehaviour {
         udp.receivePackets();//會定時調用
         tcp.updateTCP();//會定時調用
     }
+
+    void OnDestroy() {
+        udp.closeUDPClient();
+        tcp.closeTCPClient();
+    }
 }

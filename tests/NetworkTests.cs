@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Facebook.Unity.Example;
 using GameServer;
@@ -64,6 +67,19 @@ public class NetworkTests : World
     [Fact]
     public void LobbyListsTheServersRoomsAsRows()
     {
+        using (Socket busy = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        using (Socket queued = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        {
+            busy.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            busy.Listen(0);
+            queued.Connect(busy.LocalEndPoint);
+            NetworkSettings.MASTER_PORT = ((IPEndPoint)busy.LocalEndPoint).Port;
+            Host.Click("房间列表");
+            Stopwatch frame = Stopwatch.StartNew();
+            Frame();
+            Assert.True(frame.ElapsedMilliseconds < 500, "a frame waited on a master that is slow to answer");
+            NetworkSettings.MASTER_PORT = masterPort;
+        }
         lock (Server.Rooms) Server.Rooms["listed"] = new Room { name = "listed" };
         Assert.True(Host.Click("房间列表"));
         FramesUntil(() => NetworkManager.Singleton.RoomsList.childCount > 0);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,16 @@ public class RuleTests : World
         byte[] p = Packet(1397509458, 2, 0, 0, 0, 0);
         request.onDataReceived(p, p.Length);
         Assert.Equal(RoomRequestState.Error, request.state);
+        request.closeTCPClient();
+    }
+
+    [Fact]
+    public void RoomsListIsReadWhenItsChunkRunsIntoTheNextPacket()
+    {
+        TCPRequestGetRoomsList request = new TCPRequestGetRoomsList();
+        byte[] p = Packet(1397509458, 0);
+        request.onDataReceived(p.Concat(p).ToArray(), p.Length + 4);
+        Assert.Equal(RoomRequestState.Ready, request.state);
         request.closeTCPClient();
     }
 
