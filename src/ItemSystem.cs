@@ -35,26 +35,26 @@ public class ItemSystem : ISystem
   public int getGoldValue(ItemType t)
   {
     CraftableDef craftableDef = CraftSystem.Singleton.findDefForItem(t);
-    int num = 0;
+    int value = 0;
     if (t == ItemType.Plank)
-      num = 4;
+      value = 4;
     else if (t == ItemType.Leaves)
-      num = 3;
+      value = 3;
     else if (t == ItemType.Scrap)
-      num = 4;
+      value = 4;
     else if (t == ItemType.Potato || t == ItemType.TenchFish || t == ItemType.CodFish)
-      num = 4;
+      value = 4;
     else if (t == ItemType.CookedCodFish || t == ItemType.CookedPotato || t == ItemType.CookedTenchFish)
-      num = 6;
+      value = 6;
     else if (craftableDef != null)
     {
       // For example, 2 Planks and 1 Scrap give 2*4 + 1*4 = 12.
       for (int index = 0; index < craftableDef.reqCnts.Length; ++index)
-        num += craftableDef.reqCnts[index] * this.getGoldValue(craftableDef.reqTypes[index]);
+        value += craftableDef.reqCnts[index] * this.getGoldValue(craftableDef.reqTypes[index]);
     }
     else
-      num = 15;
-    return num;
+      value = 15;
+    return value;
   }
 
   /// <summary>
@@ -107,17 +107,14 @@ public class ItemSystem : ISystem
     GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Items");
     for (int index = 0; index < gameObjectsWithTag.Length; ++index)
     {
-      Item component = gameObjectsWithTag[index].GetComponent<Item>();
-      if (component != null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) component.gameObject);
+      Item item = gameObjectsWithTag[index].GetComponent<Item>();
+      if (item != null)
+        UnityEngine.Object.Destroy(item.gameObject);
     }
     // Seeds 15 items spread ±50 along the current, so the sea is already populated at start
     // instead of filling in from upstream.
     for (int index = 0; index < 15; ++index)
-    {
-      float num = UnityEngine.Random.RandomRange(-50f, 50f);
-      this.spawnNextFloatingItem(num, 0.0f);
-    }
+      this.spawnNextFloatingItem(UnityEngine.Random.RandomRange(-50f, 50f), 0.0f);
   }
 
   /// <summary>
@@ -125,14 +122,14 @@ public class ItemSystem : ISystem
   /// </summary>
   public static bool isItemUseable(ItemType t)
   {
-    if (t == ItemType.Plank || t == ItemType.Rope || (t == ItemType.Leaves || t == ItemType.Scrap))
+    if (t == ItemType.Plank || t == ItemType.Rope || t == ItemType.Leaves || t == ItemType.Scrap)
       return false;
     return true;
   }
 
   public void spawnNextFloatingItem(float ofsAlong = 0.0f, float ofsCross = 0.0f)
   {
-    GameObject gameObject = (GameObject) null;
+    GameObject prefab = null;
     int tries = 5;
     while (tries > 0)
     {
@@ -140,8 +137,8 @@ public class ItemSystem : ISystem
       // Each try picks a random prefab; barrels and crates are kept only 25% of the time and
       // otherwise re-rolled. After 5 tries the last pick is kept whatever it is, so rare types
       // still appear occasionally.
-      gameObject = this.itemPrefabs[UnityEngine.Random.RandomRange(0, this.itemPrefabs.Length)];
-      ItemType type = gameObject.GetComponent<Item>().type;
+      prefab = this.itemPrefabs[UnityEngine.Random.RandomRange(0, this.itemPrefabs.Length)];
+      ItemType type = prefab.GetComponent<Item>().type;
       if (type == ItemType.Barrel)
       {
         if (UnityEngine.Random.Range(0, 100) < 25)
@@ -157,24 +154,22 @@ public class ItemSystem : ISystem
     }
     // Stays null only when itemPrefabs is empty, because Random.RandomRange(0, 0) returns 0 and
     // indexing then throws earlier; so this check only guards against a null prefab entry.
-    if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null)
+    if (prefab == null)
       return;
     // Cross(up, (0,0,1)) gives the horizontal axis perpendicular to the current, here (1,0,0), so
     // spawn spread runs across the flow.
-    Vector3 vector3 = Vector3.Cross(Vector3.up, this.waterDirection);
-    vector3.Normalize();
+    Vector3 across = Vector3.Cross(Vector3.up, this.waterDirection);
+    across.Normalize();
     float maxX = BuildSystem.Singleton.maxX;
     float minX = BuildSystem.Singleton.minX;
-    float num1 = maxX + 5f;
-    float num2 = minX - 5f;
-    float num3 = UnityEngine.Random.RandomRange(num2, num1);
-    GameObject gameObject1 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-    float num4 = BuildSystem.Singleton.minZ - 10;
+    float acrossPos = UnityEngine.Random.RandomRange(minX - 5f, maxX + 5f);
+    GameObject item = UnityEngine.Object.Instantiate<GameObject>(prefab);
+    float alongPos = BuildSystem.Singleton.minZ - 10;
     // Items start 10 units upstream of the raft's minZ edge and anywhere across its width plus 5
     // units on each side, then the caller's offsets are added. With minX -3 and maxX 3, the cross
     // position falls in [-8, 8).
-    gameObject1.transform.position = this.waterDirection * num4 + vector3 * num3 + this.waterDirection * ofsAlong + vector3 * ofsCross;
-    gameObject1.transform.rotation = Quaternion.Euler(-90f, UnityEngine.Random.Range(0.0f, 360f), 0.0f);
+    item.transform.position = this.waterDirection * alongPos + across * acrossPos + this.waterDirection * ofsAlong + across * ofsCross;
+    item.transform.rotation = Quaternion.Euler(-90f, UnityEngine.Random.Range(0.0f, 360f), 0.0f);
   }
 
   public void removeItemFromList(GameObject g)
@@ -187,30 +182,30 @@ public class ItemSystem : ISystem
     // (0,0,0.01).
     this.cd = this.waterSpeed * this.waterDirection * dt;
     this.timeUntilNextItem -= dt;
-    if ((double) this.timeUntilNextItem < 0.0)
+    if (this.timeUntilNextItem < 0.0f)
     {
       // Range(0,5) returns 0–4, so each wave drops 2, 3, 4 or 5 items with equal chance, and value
       // 4 drops one. The small offsets keep a wave's items from overlapping.
-      int num = UnityEngine.Random.Range(0, 5);
-      if (num == 0)
+      int wave = UnityEngine.Random.Range(0, 5);
+      if (wave == 0)
       {
         this.spawnNextFloatingItem(UnityEngine.Random.Range(0.5f, 1f), UnityEngine.Random.Range(0.5f, 1f));
         this.spawnNextFloatingItem();
       }
-      else if (num == 1)
+      else if (wave == 1)
       {
         this.spawnNextFloatingItem(UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f));
         this.spawnNextFloatingItem(-UnityEngine.Random.Range(0.2f, 1f), -UnityEngine.Random.Range(0.2f, 1f));
         this.spawnNextFloatingItem();
       }
-      else if (num == 2)
+      else if (wave == 2)
       {
         this.spawnNextFloatingItem(UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f));
         this.spawnNextFloatingItem(-UnityEngine.Random.Range(0.2f, 1f), -UnityEngine.Random.Range(0.2f, 1f));
         this.spawnNextFloatingItem();
         this.spawnNextFloatingItem(UnityEngine.Random.Range(0.2f, 1f), -UnityEngine.Random.Range(0.2f, 1f));
       }
-      else if (num == 3)
+      else if (wave == 3)
       {
         this.spawnNextFloatingItem(UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f));
         this.spawnNextFloatingItem(-UnityEngine.Random.Range(0.2f, 1f), -UnityEngine.Random.Range(0.2f, 1f));
@@ -237,48 +232,48 @@ public class ItemSystem : ISystem
   /// </summary>
   public static GameObject createItemOfType(ItemType it)
   {
-    GameObject original = ItemSystem.findPrefabForItemType(it);
-    if ((UnityEngine.Object) original == (UnityEngine.Object) null)
+    GameObject prefab = ItemSystem.findPrefabForItemType(it);
+    if (prefab == null)
     {
-      Debug.Log((object) ("createItemOfTypeAt: Failed to find prefab for " + (object) it));
-      return (GameObject) null;
+      Debug.Log("createItemOfTypeAt: Failed to find prefab for " + it);
+      return null;
     }
-    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original);
-    PlayerSystem.Singleton.createdObjects.Add(gameObject);
-    return gameObject;
+    GameObject created = UnityEngine.Object.Instantiate<GameObject>(prefab);
+    PlayerSystem.Singleton.createdObjects.Add(created);
+    return created;
   }
 
   public static GameObject findPrefabForItemType(ItemType it)
   {
-    GameObject gameObject;
+    GameObject prefab;
     if (it == ItemType.Cooker)
-      gameObject = PlayerSystem.Singleton.pfb_cooker;
+      prefab = PlayerSystem.Singleton.pfb_cooker;
     else if (it == ItemType.WaterPurifier)
-      gameObject = PlayerSystem.Singleton.pfb_waterPurifier;
+      prefab = PlayerSystem.Singleton.pfb_waterPurifier;
     else if (it == ItemType.SeedPot)
-      gameObject = PlayerSystem.Singleton.pfb_seedBox;
+      prefab = PlayerSystem.Singleton.pfb_seedBox;
     else if (it == ItemType.PalmBox)
-      gameObject = PlayerSystem.Singleton.pfb_palmBox;
+      prefab = PlayerSystem.Singleton.pfb_palmBox;
     else if (it == ItemType.Table)
-      gameObject = PlayerSystem.Singleton.pfb_table;
+      prefab = PlayerSystem.Singleton.pfb_table;
     else if (it == ItemType.Bench)
-      gameObject = PlayerSystem.Singleton.pfb_bench;
+      prefab = PlayerSystem.Singleton.pfb_bench;
     else if (it == ItemType.Chair)
-      gameObject = PlayerSystem.Singleton.pfb_chair;
+      prefab = PlayerSystem.Singleton.pfb_chair;
     else if (it == ItemType.StandingTorch)
-      gameObject = PlayerSystem.Singleton.pfb_standingTorch;
+      prefab = PlayerSystem.Singleton.pfb_standingTorch;
     else if (it == ItemType.Chest)
-      gameObject = PlayerSystem.Singleton.pfb_chest;
+      prefab = PlayerSystem.Singleton.pfb_chest;
     else if (it == ItemType.Bed)
     {
-      gameObject = PlayerSystem.Singleton.pfb_bed;
+      prefab = PlayerSystem.Singleton.pfb_bed;
     }
     else
     {
-      Debug.Log((object) ("物品系统：找到物品种类的部件：不支持的物品" + (object) it));
-      return (GameObject) null;
+      Debug.Log("物品系统：找到物品种类的部件：不支持的物品" + it);
+      return null;
     }
-    return gameObject;
+    return prefab;
   }
 
   /// <summary>
