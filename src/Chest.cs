@@ -76,7 +76,7 @@ using System.IO;
         /// </summary>
         InventorySlot registerSlot(ItemType t)
         {
-            for (int i = 0;i<(int)items.Count;i++)
+            for (int i = 0;i<items.Count;i++)
             {
                 InventorySlot item = items[i];
                 if (item.type == t)
@@ -126,7 +126,7 @@ using System.IO;
         /// </summary>
         void removeEmptySlots()
         {
-            for (int i = 0;i<(int)items.Count;i++)
+            for (int i = 0;i<items.Count;i++)
             {
                 InventorySlot slot = items[i];
                 if (slot.type == ItemType.None || slot.count == 0)
@@ -184,16 +184,16 @@ using System.IO;
         }
         public int calculateTotalItemCount(ItemType t)
         {
-            int countt = 0;
-            for (int i = 0; i < (int)items.Count; i++)
+            int total = 0;
+            for (int i = 0; i < items.Count; i++)
             {
                 InventorySlot item = items[i];
                 if (item.type == t)
                 {
-                    countt = countt + item.count;
+                    total = total + item.count;
                 }
             }
-            return countt;
+            return total;
         }
 
         /// <summary>
