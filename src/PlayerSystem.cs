@@ -146,8 +146,6 @@ public class PlayerSystem : ISystem
 
 	public void onObjectDestroyed(GameObject go) {
 		if (createdObjects.IndexOf(go) != -1) {
-			ItemType t = ItemSystem.findItemTypeForObject(go);
-
 			createdObjects.Remove(go);
 		}
 	}
@@ -302,7 +300,7 @@ public class PlayerSystem : ISystem
 	/// placeSelectedItemOnMap turns them back on.
 	/// </summary>
 	void setupCreatingObject(GameObject pfb) {
-		creatingObject = (GameObject)GameObject.Instantiate(pfb);
+		creatingObject = GameObject.Instantiate(pfb);
 		creatingObject.active = true;
 
 		foreach (BoxCollider c in creatingObject.GetComponents(typeof(BoxCollider)))  {
@@ -800,9 +798,9 @@ public class PlayerSystem : ISystem
 				GameObject par;
 				if (go.transform.parent!=null) {
 					par = go.transform.parent.gameObject;
-					PalmBox parp = par.GetComponent<PalmBox>();
-					if (parp!=null) {
-						parp.onAxeHit();
+					PalmBox parentPalmBox = par.GetComponent<PalmBox>();
+					if (parentPalmBox!=null) {
+						parentPalmBox.onAxeHit();
 						SoundSystem.Singleton.OnWoodDestruction();
 						return;
 					}
@@ -810,27 +808,27 @@ public class PlayerSystem : ISystem
 					par = null;
 				}
 				
-				Buildable pip = go.GetComponent<Buildable>();
-				PalmBox pipp = go.GetComponent<PalmBox>();
+				Buildable buildable = go.GetComponent<Buildable>();
+				PalmBox palmBox = go.GetComponent<PalmBox>();
 				
-				if (pip != null) {//when destroy raft item - pickup planks
+				if (buildable != null) {//when destroy raft item - pickup planks
 					// Each axe hit does 25 damage. A destroyed buildable is reported to the
 					// network and refunds one plank.
-					if (pip.applyDamage(25)) {
-						NetworkManager.Singleton.onLocalPlayerDestroyedBuildable(pip);
-						UIGamePlayMain.Singleton.API_ShowNotification("你摧毁了"+pip.getStringName()+"!");
+					if (buildable.applyDamage(25)) {
+						NetworkManager.Singleton.onLocalPlayerDestroyedBuildable(buildable);
+						UIGamePlayMain.Singleton.API_ShowNotification("你摧毁了"+buildable.getStringName()+"!");
 						InventorySystem.Singleton.addItem(ItemType.Plank,1,false);
 					} else {
-						int h = pip.health;
-						UIGamePlayMain.Singleton.API_ShowNotification("你损坏了"+pip.getStringName()+"健康值剩余："+h+"!");
+						int h = buildable.health;
+						UIGamePlayMain.Singleton.API_ShowNotification("你损坏了"+buildable.getStringName()+"健康值剩余："+h+"!");
 					}
 					SoundSystem.Singleton.OnWoodDestruction();
-				} else if (pipp != null) {
-					if (pipp.applyDamage(25)) {
+				} else if (palmBox != null) {
+					if (palmBox.applyDamage(25)) {
 						UIGamePlayMain.Singleton.API_ShowNotification("你摧毁了棕榈木盒子！");
 						InventorySystem.Singleton.addItem(ItemType.Plank,1,false);
 					} else {
-						int h = pipp.health;
+						int h = palmBox.health;
 						UIGamePlayMain.Singleton.API_ShowNotification("你损坏了棕榈木盒子，健康剩余："+h+"!");
 					}
 					SoundSystem.Singleton.OnWoodDestruction();
@@ -838,8 +836,8 @@ public class PlayerSystem : ISystem
 					GameObject.Destroy(go);
 					Singleton.onObjectDestroyed(go);
 
-					if (pip!=null) {
-						BuildSystem.Singleton.removeBuildable(pip);
+					if (buildable!=null) {
+						BuildSystem.Singleton.removeBuildable(buildable);
 					}
 				}
 			}
@@ -1106,8 +1104,8 @@ public class PlayerSystem : ISystem
 					
 					if (bDuringFishing) {
 						UIGamePlayMain.Singleton.API_SetFracCircleFrac(0f);
-						FishingRodFloater wdr = fishingRodFloater.GetComponent<FishingRodFloater>();
-						wdr.onTakeOut();
+						FishingRodFloater floater = fishingRodFloater.GetComponent<FishingRodFloater>();
+						floater.onTakeOut();
 						
 						savedPos = fishingRodFloater.transform.position;
 					}
@@ -1124,15 +1122,15 @@ public class PlayerSystem : ISystem
 					fishingRodFloater.transform.position = fishingRodEnd.position;
 					
 					fishingRodFloater.active = true;
-					FishingRodFloater wdr = fishingRodFloater.GetComponent<FishingRodFloater>();
+					FishingRodFloater floater = fishingRodFloater.GetComponent<FishingRodFloater>();
 					Vector3 fw = Camera.main.transform.forward;
 					fw.y = 0;
 					fw.Normalize();
 					
-					wdr.ResetFloater();
+					floater.ResetFloater();
 					// The cast uses only the horizontal look direction. Its speed runs from 0.5
 					// with no hold to 2.5 with a full hold.
-					wdr.velocity = fw*(0.5f+holdFrac*2f);
+					floater.velocity = fw*(0.5f+holdFrac*2f);
 					
 					showLineRenderer();
 					
@@ -1167,8 +1165,8 @@ public class PlayerSystem : ISystem
 					} else {
 						hookState = HookState.ReturningToHand;
 						
-						FishingRodFloater wdr = fishingRodFloater.GetComponent<FishingRodFloater>();
-						if (wdr.hasFish()) {
+						FishingRodFloater floater = fishingRodFloater.GetComponent<FishingRodFloater>();
+						if (floater.hasFish()) {
 							// Random.Range with int bounds leaves out the upper bound. Values 51
 							// to 99 give a tench and 0 to 50 give a cod, so the split is 49 to 51.
 							if (Random.Range(0,100)>50) {
@@ -1299,11 +1297,11 @@ public class PlayerSystem : ISystem
 
 					HookLogic hl = activeHook.GetComponent<HookLogic>();
 					for (int i=0;i<hl.pickedUp.Count;i++) {
-						Item tir = hl.pickedUp[i];
-						if (tir==null) {
+						Item item = hl.pickedUp[i];
+						if (item==null) {
 							continue;
 						}
-						InventorySystem.Singleton.pickupItem(tir);
+						InventorySystem.Singleton.pickupItem(item);
 					}
 					
 					
@@ -1323,8 +1321,6 @@ public class PlayerSystem : ISystem
 			}
 		} else if (activeItem == ItemType.EmptyMug) {
 			if (UIGamePlayMain.IsbUseDownThisFrame()) {
-				
-				Ray ray = GetCenterRay();
 				
 				if (isLookingAtWater()) {
 					// The salt water mug is added only if an empty mug was actually taken.
