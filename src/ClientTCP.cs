@@ -135,8 +135,8 @@ using System.IO;
             {
                 // Checks without waiting whether the connect has finished: the socket becomes
                 // writable when it worked and, on some systems, only shows an error when it failed.
-                bool passive = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
-                if (passive)
+                bool connectFinished = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
+                if (connectFinished)
                 {
                     if (s.Connected)
                     {

@@ -46,8 +46,8 @@ class TestClientTCP {
         } else if (st == TestNetState.Connecting) {//TCP 準備一次就可以
             // SelectWrite turns true once the connect worked, and on some systems only
             // SelectError once it failed, so Connected decides. Neither call waits.
-            bool failed = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
-            if (failed) {//可寫入或出錯(不等待)
+            bool connectFinished = s.Poll(0, SelectMode.SelectWrite) || s.Poll(0, SelectMode.SelectError);
+            if (connectFinished) {//可寫入或出錯(不等待)
                 if (s.Connected) {//但是計到可以連線
                     Debug.Log("TCP-已连接");
                     st = TestNetState.Ready;

@@ -72,11 +72,11 @@ public class UINewItemQueue : MonoBehaviour
     public void OnNewItem(ItemType type,int count)
     {
         bool found = false;
-        foreach (NewQueueItem queue in Slots)
+        foreach (NewQueueItem slot in Slots)
         {
-            if (!queue.gameObject.active)
+            if (!slot.gameObject.active)
             {
-                RespawnItem(queue, type, count);
+                RespawnItem(slot, type, count);
                 found = true;
                 break;
             }
